@@ -52,12 +52,14 @@ namespace JQueryUiServerControlsLibrary.Controls
                 {
                     return;
                 }
-                // Only the tab found by the getter is cleared, so other tabs already flagged
-                // IsSelected keep their flag.
+                // Every other tab flagged IsSelected is cleared, so the getter returns value.
                 Items[value].IsSelected = true;
-                if (oldIndex != -1)
+                for (var i = 0; i < Items.Count; i++)
                 {
-                    Items[oldIndex].IsSelected = false;
+                    if (i != value)
+                    {
+                        Items[i].IsSelected = false;
+                    }
                 }
             }
         }

@@ -105,6 +105,12 @@ namespace JQueryUiServerControlsLibrary.Controls.Tests
             settings.SelectedIndex = 3;
             Assert.Equal(2, settings.SelectedIndex);
 
+            settings.Items[0].IsSelected = true;
+            settings.Items[1].IsSelected = true;
+            settings.SelectedIndex = 2;
+            Assert.Equal(2, settings.SelectedIndex);
+            Assert.False(settings.Items[1].IsSelected);
+
             var empty = new JQueryUiTabsSettings();
             empty.SelectedIndex = 0;
             Assert.Equal(-1, empty.SelectedIndex);
